@@ -513,8 +513,7 @@ namespace bizFacade
         /// <param name="IsAllowWork">是否允许工作</param>
         public static bool MesServer_Judge_IsCanWorkLineOut(string opName, string OrderForm, string EngineID,out int IsAllowWork)
         {
-            // Holds 0 only until the row read below; the method has no path that returns 0 from a
-            // failed query.
+            // Preset to 0 so a failed call reads as not allowed.
             IsAllowWork = 0;
             DataTable dt = new DataTable();
             string strSql = "MES_装配数据_零部件追溯_分线数据_是否扫码完成_查询";
@@ -524,13 +523,13 @@ namespace bizFacade
             // The value sent as @发动机型号 is the EngineID argument, so callers must pass whatever
             // that procedure expects under that name.
             paraArray[2] = new System.Data.SqlClient.SqlParameter("@发动机型号", EngineID);
-            DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strSql, ref paraArray, out dt);
-            // The result of the procedure call is ignored, so this line assumes the call filled dt
-            // with at least one row holding an IsOk column; a failed call or an empty result
-            // throws here instead of returning false.
+            if (!DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strSql, ref paraArray, out dt))
+            {
+                return false;
+            }
+            // This line assumes the call filled dt with at least one row holding an IsOk column;
+            // an empty result throws here instead of returning false.
             IsAllowWork = Convert.ToInt32(dt.Rows[0]["IsOk"]);
-            // Always true; a false result from the procedure call never reaches the caller, and
-            // failures only surface as the exception from the row read above.
             return true;
 
         }
