@@ -27,8 +27,7 @@ namespace SqlServerStandIn
 
         readonly TcpListener listener;
         public int Port { get; }
-        /// <summary>Each station's stored values, by parameter name without '@'.</summary>
-        public Dictionary<string, Dictionary<string, object>> Stations { get; } = new Dictionary<string, Dictionary<string, object>>();
+        readonly Dictionary<string, Dictionary<string, object>> stations = new Dictionary<string, Dictionary<string, object>>();
         /// <summary>Rows added by SQL text, by table name.</summary>
         public Dictionary<string, List<Dictionary<string, object>>> Tables { get; } = new Dictionary<string, List<Dictionary<string, object>>>();
         /// <summary>One line per request: the procedure or text with its parameters.</summary>
@@ -45,11 +44,12 @@ namespace SqlServerStandIn
 
         public void Stop() => listener.Stop();
 
+        /// <summary>A station's stored values, by parameter name without '@'.</summary>
         public Dictionary<string, object> Station(string opName)
         {
             lock (this)
             {
-                if (!Stations.TryGetValue(opName, out var record)) Stations[opName] = record = new Dictionary<string, object>();
+                if (!stations.TryGetValue(opName, out var record)) stations[opName] = record = new Dictionary<string, object>();
                 return record;
             }
         }
@@ -180,8 +180,11 @@ namespace SqlServerStandIn
                     p.MaxLen = BitConverter.ToUInt16(m, pos);
                     int len = BitConverter.ToUInt16(m, pos + 7);
                     pos += 9;
-                    if (len != 0xFFFF) p.Value = Encoding.Unicode.GetString(m, pos, len);
-                    if (len != 0xFFFF) pos += len;
+                    if (len != 0xFFFF)
+                    {
+                        p.Value = Encoding.Unicode.GetString(m, pos, len);
+                        pos += len;
+                    }
                 }
                 else if (p.Type == IntN || p.Type == BitN)
                 {
@@ -193,7 +196,6 @@ namespace SqlServerStandIn
                     pos += len;
                 }
                 else throw new NotSupportedException("Parameter " + p.Name + ": type 0x" + p.Type.ToString("X2") + " is not supported by the stand-in.");
-                if (p.Value != null && p.Type == IntN) p.Value = Convert.ToInt64(p.Value);
                 ps.Add(p);
             }
             Request(proc + " " + string.Join(", ", ps.Select(p => p.Output ? p.Name + " OUTPUT" : p.Name + "=" + p.Value)));
