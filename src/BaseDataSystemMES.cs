@@ -513,7 +513,7 @@ namespace bizFacade
         /// <param name="IsAllowWork">是否允许工作</param>
         public static bool MesServer_Judge_IsCanWorkLineOut(string opName, string OrderForm, string EngineID,out int IsAllowWork)
         {
-            // Preset to 0 so a failed call reads as not allowed.
+            // Preset to 0 so a failed call or an empty result reads as not allowed.
             IsAllowWork = 0;
             DataTable dt = new DataTable();
             string strSql = "MES_装配数据_零部件追溯_分线数据_是否扫码完成_查询";
@@ -523,12 +523,11 @@ namespace bizFacade
             // The value sent as @发动机型号 is the EngineID argument, so callers must pass whatever
             // that procedure expects under that name.
             paraArray[2] = new System.Data.SqlClient.SqlParameter("@发动机型号", EngineID);
-            if (!DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strSql, ref paraArray, out dt))
+            if (!DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strSql, ref paraArray, out dt) || dt.Rows.Count == 0)
             {
                 return false;
             }
-            // This line assumes the call filled dt with at least one row holding an IsOk column;
-            // an empty result throws here instead of returning false.
+            // The first row must hold an IsOk column.
             IsAllowWork = Convert.ToInt32(dt.Rows[0]["IsOk"]);
             return true;
 
@@ -601,14 +600,14 @@ namespace bizFacade
         /// <param name="barCodeType">条码类型</param>
         public static bool GetBarcodeType(string opName, string barCode, out string barCodeType)
         {
-            // The output is built from an empty string, so its size comes from that value; set a
-            // size explicitly if the type name can be longer.
+            // The output is sized at 50, like the other output strings; a longer type name comes
+            // back truncated.
             barCodeType = "";
             string strSql = "条码扫描_判断条码类型";
             System.Data.SqlClient.SqlParameter[] paraArray = new System.Data.SqlClient.SqlParameter[3];
             paraArray[0] = new System.Data.SqlClient.SqlParameter("@工位号", opName);
             paraArray[1] = new System.Data.SqlClient.SqlParameter("@条码", barCode);
-            paraArray[2] = new System.Data.SqlClient.SqlParameter("@条码类型", barCodeType);
+            paraArray[2] = new System.Data.SqlClient.SqlParameter("@条码类型", SqlDbType.NVarChar, 50);
             paraArray[2].Direction = ParameterDirection.Output;
             if (DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strSql, ref paraArray))
             {
@@ -631,15 +630,14 @@ namespace bizFacade
         /// <param name="opName"></param>
         /// <param name="barCode"></param>
         /// <param name="OrderFrom"></param>
-        public static void WorkNumber_Edit(string opName, string barCode, string OrderFrom)
+        public static bool WorkNumber_Edit(string opName, string barCode, string OrderFrom)
         {
             string strSql = "工件壳体码_修改";
             System.Data.SqlClient.SqlParameter[] paraArray = new System.Data.SqlClient.SqlParameter[3];
             paraArray[0] = new System.Data.SqlClient.SqlParameter("@工位号", opName);
             paraArray[1] = new System.Data.SqlClient.SqlParameter("@壳体码", barCode);
             paraArray[2] = new System.Data.SqlClient.SqlParameter("@订单号", OrderFrom);
-            // The success flag is dropped, so the caller is never told a failed update happened.
-            DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strSql, ref paraArray);
+            return DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strSql, ref paraArray);
         }
         #endregion
 
@@ -649,14 +647,13 @@ namespace bizFacade
         /// </summary>
         /// <param name="distanceNumber"></param>
         /// <param name="OrderFrom"></param>
-        public static void distanceNumber_Edit(string distanceNumber, string OrderFrom)
+        public static bool distanceNumber_Edit(string distanceNumber, string OrderFrom)
         {
             string strSql = "生产计划_派工订单_间隔号_修改";
             System.Data.SqlClient.SqlParameter[] paraArray = new System.Data.SqlClient.SqlParameter[2];
             paraArray[0] = new System.Data.SqlClient.SqlParameter("@间隔号", distanceNumber);
             paraArray[1] = new System.Data.SqlClient.SqlParameter("@订单号", OrderFrom);
-            // The result is ignored here as well; a failed update is silent.
-            DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strSql, ref paraArray);
+            return DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strSql, ref paraArray);
         }
         #endregion
 

@@ -154,6 +154,10 @@ namespace bizFacade.Tests
             AssertReceived(
                 "电子看板_装配零件_临时表_判断_是否允许工作 @工位号=OP09, @是否允许工作 OUTPUT",
                 "MES_装配数据_零部件追溯_分线数据_是否扫码完成_查询 @工位号=OP09, @订单号=ORD9, @发动机型号=E900");
+
+            // A station with no record yet: the procedure returns no row.
+            Assert.False(BaseDataSystemMES.MesServer_Judge_IsCanWorkLineOut("OP09B", "ORD9", "E901", out isAllowWork));
+            Assert.Equal(0, isAllowWork);
         }
 
         [Fact]
@@ -173,11 +177,11 @@ namespace bizFacade.Tests
         [Fact]
         public void Job11_TellsTheBarcodeType()
         {
-            Server.Station("OP11")["条码类型"] = "2";
+            Server.Station("OP11")["条码类型"] = "更改件";
 
             Assert.True(BaseDataSystemMES.GetBarcodeType("OP11", "3C0001", out string barCodeType));
 
-            Assert.Equal("2", barCodeType);
+            Assert.Equal("更改件", barCodeType);
             AssertReceived("条码扫描_判断条码类型 @工位号=OP11, @条码=3C0001, @条码类型 OUTPUT");
         }
 
