@@ -515,7 +515,7 @@ namespace bizFacade
         {
             // Preset to 0 so a failed call or an empty result reads as not allowed.
             IsAllowWork = 0;
-            DataTable dt = new DataTable();
+            DataTable dt;
             string strSql = "MES_装配数据_零部件追溯_分线数据_是否扫码完成_查询";
             System.Data.SqlClient.SqlParameter[] paraArray = new System.Data.SqlClient.SqlParameter[3];
             paraArray[0] = new System.Data.SqlClient.SqlParameter("@工位号", opName);
@@ -922,7 +922,7 @@ namespace bizFacade
         /// </summary>
         /// <param name="dt">该数据表必须包括“追踪代码”字段），传入参数</param>
         /// <returns></returns>
-        public static bool VerifyAssemblyPartTableInsert_OnlySqlServer(System.Data.DataTable dt)
+        public static bool VerifyAssemblyPartTableInsert_OnlySqlServer(DataTable dt)
         {
             // Forwards the table unchanged; per its summary, it must include the 追踪代码 column.
             return VerifyAssemblyPartTableInsert_SqlServer(dt);
