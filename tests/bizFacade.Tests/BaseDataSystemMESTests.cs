@@ -18,14 +18,14 @@ namespace bizFacade.Tests
     }
 
     /// <summary>
-    /// One test a job of BaseDataSystemMES, through DataAccess and SqlClient against the SQL Server stand-in;
+    /// Tests of BaseDataSystemMES, one for each group of related methods, through DataAccess and SqlClient against the SQL Server stand-in;
     /// DataAccess.ConnectionString is one static setting, so the tests of this class run one at a time.
     /// </summary>
-    public class JobTests : IClassFixture<StandInFixture>
+    public class BaseDataSystemMESTests : IClassFixture<StandInFixture>
     {
         readonly StandIn Server;
 
-        public JobTests(StandInFixture fixture)
+        public BaseDataSystemMESTests(StandInFixture fixture)
         {
             Server = fixture.Server;
             DataAccess.ConnectionString = "Data Source=127.0.0.1," + Server.Port + ";User ID=mes;Password=mes";
@@ -46,7 +46,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job01_ReadsTheStationStateThatWasReported()
+        public void ReadsTheStationStateThatWasReported()
         {
             Assert.True(BaseDataSystemMES.OpName_MIS_MOBY_Insert("OP01", "ORD1", 7, "4G20", "E100", 5, 0, 1, "R9"));
 
@@ -62,7 +62,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job02_ReportsTheStationStateWholeAndInParts()
+        public void ReportsTheStationStateWholeAndInParts()
         {
             Assert.True(BaseDataSystemMES.OpName_MIS_MOBY_Insert("OP02", "ORD2", 8, "4G21", "E200", 6, 1, 0, "R1"));
             Assert.True(BaseDataSystemMES.OpName_MIS_MOBY_Insert_FirstOpName("OP02", 9, "4G22", "E201", 7, 0, 1, "R2"));
@@ -87,7 +87,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job03_WritesOneNamedMobyVariable()
+        public void WritesOneNamedMobyVariable()
         {
             Assert.True(BaseDataSystemMES.OpName_MIS_MOBY_Insert("OP03", "扭矩", "1"));
 
@@ -95,7 +95,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job04_LoadsTheAssemblyParts()
+        public void LoadsTheAssemblyParts()
         {
             Assert.True(BaseDataSystemMES.MesServer_Process_EngineTypeOver("OP04", 1));
             Assert.True(BaseDataSystemMES.MesServer_Process_EngineTypeOver_FirstOpName("OP04"));
@@ -104,7 +104,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job05_StartsAnOrderFromAHousingCode()
+        public void StartsAnOrderFromAHousingCode()
         {
             Server.Station("OP05")["验证结果"] = "1";
 
@@ -115,7 +115,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job06_ChecksTheEngineAtTheLineOffStation()
+        public void ChecksTheEngineAtTheLineOffStation()
         {
             Server.Station("OP06")["发动机号"] = "E600";
 
@@ -126,7 +126,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job07_TracksTheEngineBarcodeStatus()
+        public void TracksTheEngineBarcodeStatus()
         {
             Assert.True(BaseDataSystemMES.MaterialPush_EngineIDStatus_Insert("OP07"));
 
@@ -134,7 +134,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job08_CountsKanbanPartsUsed()
+        public void CountsKanbanPartsUsed()
         {
             Assert.True(BaseDataSystemMES.PartMaterialUseNum_Update("OP08"));
 
@@ -142,7 +142,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job09_JudgesWhetherTheStationMayWork()
+        public void JudgesWhetherTheStationMayWork()
         {
             Server.Station("OP09")["是否允许工作"] = 1;
             Server.Station("OP09")["IsOk"] = 1;
@@ -161,7 +161,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job10_JudgesWhetherAChangedPartClearsOldData()
+        public void JudgesWhetherAChangedPartClearsOldData()
         {
             Server.Station("OP10")["是否删除"] = 1;
 
@@ -175,7 +175,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job11_TellsTheBarcodeType()
+        public void TellsTheBarcodeType()
         {
             Server.Station("OP11")["条码类型"] = "更改件";
 
@@ -186,7 +186,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job12_ChangesAnOrdersHousingCodeAndIntervalNumber()
+        public void ChangesAnOrdersHousingCodeAndIntervalNumber()
         {
             BaseDataSystemMES.WorkNumber_Edit("OP12", "K456", "ORD12");
             BaseDataSystemMES.distanceNumber_Edit("3", "ORD12");
@@ -195,7 +195,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job13_ScansALineSideStockCard()
+        public void ScansALineSideStockCard()
         {
             Dictionary<string, object> station = Server.Station("OP13");
             station["物料是否存在"] = false;
@@ -213,7 +213,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job14_ChecksAPartBarcode()
+        public void ChecksAPartBarcode()
         {
             Server.Station("OP14")["条码是否符合"] = true;
 
@@ -224,7 +224,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job15_SavesTheAssemblyDataAndTheSaveSignalLog()
+        public void SavesTheAssemblyDataAndTheSaveSignalLog()
         {
             Assert.True(BaseDataSystemMES.Material_Insert("OP15", 1));
             Assert.True(BaseDataSystemMES.Material_Insert("OP15"));
@@ -239,7 +239,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job16_LoadsReadsAndRecordsQualityMeasurementPositions()
+        public void LoadsReadsAndRecordsQualityMeasurementPositions()
         {
             Dictionary<string, object> station = Server.Station("OP16");
             station["组号"] = 2;
@@ -259,7 +259,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job17_SendsAPopUpMessage()
+        public void SendsAPopUpMessage()
         {
             Assert.True(BaseDataSystemMES.Web_Notice_Insert("OP17", "请换型"));
 
@@ -267,7 +267,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job18_WritesTheTableRowsIntoTheMainTraceTable()
+        public void WritesTheTableRowsIntoTheMainTraceTable()
         {
             Assert.True(BaseDataSystemMES.VerifyAssemblyPartTableInsert_OnlySqlServer(TraceTable("T1", "T2")));
 
@@ -275,7 +275,7 @@ namespace bizFacade.Tests
         }
 
         [Fact]
-        public void Job19_TakesTheNextIndexNumber()
+        public void TakesTheNextIndexNumber()
         {
             Assert.True(BaseDataSystemMES.AssemblyPartIndexTableInsert_OnlySqlServer(out long first));
             Assert.True(BaseDataSystemMES.AssemblyPartIndexTableInsert_OnlySqlServer(out long second));
